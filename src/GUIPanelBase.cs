@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class GUIPanelBase : MonoBehaviour
+{
+    public virtual void OnOpen()
+    {
+
+    }
+
+    public virtual void OnClose()
+    {
+
+    }
+
+	public virtual void OnBackKeyDown()
+	{
+
+	}
+    protected virtual void OnClickSound()
+    {
+    }
+}
