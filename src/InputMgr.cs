@@ -65,6 +65,7 @@ public class InputMgr : SingletonMonoBehaviour<InputMgr>
 
     void Update()
     {
+        if (Input.touches.Length == 0) UpdateKeysPC();
     }
 
     private void UpdateKeysPC()

@@ -1,0 +1,11 @@
+public enum EnemyTankMode
+{
+    Normal,
+    AimAndFire,
+    Back,
+    WaitAndForward,
+    Forward,
+    Dead,
+    DeQueueMdoe,
+    NoAimFire,
+}

@@ -1,0 +1,5 @@
+public enum InputKey
+{
+    Left,
+    Right,
+}

@@ -1,0 +1,5 @@
+public enum Military
+{
+    driver,
+    gunner,
+}
