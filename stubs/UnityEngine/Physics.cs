@@ -1,5 +1,5 @@
 // Stand-in for the game engine's (UnityEngine's) physics: plain bodies that move by their
-// velocities (no gravity, no collision response), hinge motors that turn wheels and carry the
+// velocities (no gravity, no collision response), joints that hold them together, hinge motors that turn wheels and carry the
 // body they join along the ground, box-shaped overlap contacts with their messages, ray casts.
 using System;
 using System.Collections.Generic;
@@ -210,8 +210,10 @@ namespace UnityEngine
                 if ((b.constraints & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
                 b.velocity = v;
                 b.angularVelocity = w;
-                b.transform.position += v * dt;
-                if (w.magnitude > 0) b.transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * b.transform.rotation;
+                // A joint holds its body to the body it joins: only a hinge lets it turn.
+                Joint joint = b.gameObject.components.OfType<Joint>().FirstOrDefault(j => j.connectedBody != null);
+                if (joint == null) b.transform.position += v * dt;
+                if (w.magnitude > 0 && (joint == null || joint is HingeJoint)) b.transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * b.transform.rotation;
             }
             Contacts(dt);
         }
