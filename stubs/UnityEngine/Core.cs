@@ -77,7 +77,7 @@ namespace UnityEngine
             c.gameObject = this;
             components.Add(c);
             Engine.components.Add(c);
-            if (!Engine.loading && activeInHierarchy) Engine.Wake(c);
+            if (!Engine.loading && !(transform is null) && activeInHierarchy) Engine.Wake(c);
         }
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
