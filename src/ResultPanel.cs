@@ -17,7 +17,9 @@ public class ResultPanel : GUIPanel
     {
         base.OnOpen();
 
-        buttonLockTime = Time.time + LazyLazyOpenTime;
+        // A longer lock set as the result began (the interstitial's) stays.
+        if (buttonLockTime < Time.time + LazyLazyOpenTime)
+            buttonLockTime = Time.time + LazyLazyOpenTime;
     }
 
     public void LockButtonLazyTime()
