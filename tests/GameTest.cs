@@ -65,6 +65,8 @@ public abstract class GameTest
         File.Delete(Path.Combine(DataPath, "PlayerPrefs.txt"));
         Console.SetOut(Output);
         Host.Start();
+        // The web setting is asked for once a process: let the first scene have its answer.
+        for (int i = 0; i < 300 && SettingFromWebMgrBase<SettingFromWebMgr>.state == WebSettingLoadState.Loading; i++) Engine.Frame();
     }
 
     protected void Do(params string[] commands)
