@@ -31,11 +31,7 @@ public static class Host
   show                   the game state, the open panel, its labels and buttons
   help, quit";
 
-    public static void Start()
-    {
-        Engine.Run(Scene.Build);
-        Engine.Frame();
-    }
+    public static void Start() => Engine.Run(Scene.Build);
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 

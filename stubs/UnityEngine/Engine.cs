@@ -55,10 +55,11 @@ namespace UnityEngine
             levelLoadTime = Time.time;
             foreach (Component c in components.ToArray())
                 if (!c.destroyed && c.gameObject.activeInHierarchy) Wake(c);
+            // The new scene's first frame begins: its Start messages run before anything else.
+            StartPending();
         }
 
-        /// <summary>One frame: Start, physics, Update, coroutines, LateUpdate, end of frame.</summary>
-        public static void Frame()
+        static void StartPending()
         {
             foreach (MonoBehaviour b in Behaviours())
                 if (Runs(b) && !b.started)
@@ -66,6 +67,12 @@ namespace UnityEngine
                     b.started = true;
                     Call(b, "Start");
                 }
+        }
+
+        /// <summary>One frame: Start, physics, Update, coroutines, LateUpdate, end of frame.</summary>
+        public static void Frame()
+        {
+            StartPending();
             Physics.Step(Time.deltaTime);
             foreach (MonoBehaviour b in Behaviours()) if (Runs(b) && b.started) Call(b, "Update");
             StepCoroutines(false);
