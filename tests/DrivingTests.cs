@@ -19,6 +19,8 @@ public class DrivingTests : GameTest
         Assert.Equal(stopped, Distance);
         Do("key LeftArrow down", "frames 30", "key LeftArrow up");
         Assert.True(Distance < stopped - 0.5f);
+        Do("mouse 5 0");
+        Assert.Equal(50, Find("Arm").transform.localEulerAngles.z, 1);
     }
 
     [Fact]

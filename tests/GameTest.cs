@@ -53,9 +53,13 @@ public abstract class GameTest
     protected readonly StringWriter Output = new StringWriter();
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+    // Every request of the game goes to this machine's server, whatever proxy the machine names.
+    static readonly string[] ProxyNames = { "http_proxy", "HTTP_PROXY" }, NoProxyNames = { "no_proxy", "NO_PROXY" };
+
     static GameTest()
     {
-        Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + Web.Port);
+        foreach (string name in ProxyNames) Environment.SetEnvironmentVariable(name, "http://127.0.0.1:" + Web.Port);
+        foreach (string name in NoProxyNames) Environment.SetEnvironmentVariable(name, null);
         Environment.SetEnvironmentVariable("TANK_GAME_DATA", DataPath);
     }
 
@@ -97,7 +101,8 @@ public abstract class GameTest
             RedirectStandardOutput = true,
             UseShellExecute = false,
         };
-        start.Environment["HTTP_PROXY"] = proxy;
+        foreach (string name in ProxyNames) start.Environment[name] = proxy;
+        foreach (string name in NoProxyNames) start.Environment.Remove(name);
         start.Environment["TANK_GAME_DATA"] = Path.Combine(DataPath, Guid.NewGuid().ToString());
         using (Process p = Process.Start(start))
         {

@@ -71,10 +71,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float startLifetime = 1;
-        public bool isPlaying { get; private set; }
         public void Clear() { }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class MeshRenderer : Component { }
