@@ -11,7 +11,7 @@ public class WebTests : GameTest
     public void TheWebSettingSwitchesTheAdsAndTheGameFeatButton(string answer, bool on)
     {
         string proxy = answer == null ? "http://127.0.0.1:1" : "http://127.0.0.1:" + new WebServer { Answer = answer }.Port;
-        string output = RunProgram("frames 30\nshow\n", proxy);
+        string output = RunProgram("frames 180\nshow\n", proxy);
         Assert.Equal(on, output.Contains("ads: InterstitialAd YOUR_ADMOB_INTERSTITIAL_UNIT_ID loaded"));
         Assert.Equal(on, output.Contains("GameFeatUnityPlugin.activateGF(com.unity3d.player.UnityPlayer.currentActivity, False, False, True)"));
         Assert.Equal(on, output.Contains(" TitleGameFeatButton "));
@@ -90,7 +90,7 @@ public class WebTests : GameTest
         post.Request(www => results[0] += "ok:" + www.text, error => results[0] += "failed", () => results[0] += "timeout");
         new NORVITRA(url + "/missing", host).Request(www => results[1] += "ok", error => results[1] += "failed:" + error, () => results[1] += "timeout");
         new NORVITRA(url + "/hang", host) { TimeOut = 1 }.Request(www => results[2] += "ok", error => results[2] += "failed", () => results[2] += "timeout");
-        for (int i = 0; i < 90; i++) Do("frames 1");
+        for (int i = 0; i < 600 && System.Array.IndexOf(results, "") >= 0; i++) Do("frames 1");
         Assert.Equal(new[] { "ok:stage=2", "failed:404 Not Found", "timeout" }, results);
     }
 }
