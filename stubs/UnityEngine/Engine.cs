@@ -339,7 +339,7 @@ namespace UnityEngine
 
     public enum KeyCode { A, D, LeftArrow, RightArrow, Escape, Space }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -378,7 +378,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             mouse = Vector2.zero;
-            touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+            touchList.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < touchList.Count; i++)
                 touchList[i] = new Touch { fingerId = touchList[i].fingerId, position = touchList[i].position, phase = TouchPhase.Stationary };
         }

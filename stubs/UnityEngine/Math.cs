@@ -166,7 +166,7 @@ namespace UnityEngine
         }
     }
 
-    public enum WrapMode { Once, Loop, PingPong, Default, ClampForever }
+    public enum WrapMode { PingPong }
 
     public struct Keyframe
     {
