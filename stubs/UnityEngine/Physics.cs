@@ -101,7 +101,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
     }
 
@@ -299,7 +298,7 @@ namespace UnityEngine
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
                 if (near <= far && near <= maxDistance && near < hitInfo.distance)
-                    hitInfo = new RaycastHit { collider = c, distance = near, point = ray.origin + ray.direction * near };
+                    hitInfo = new RaycastHit { collider = c, distance = near };
             }
             return hitInfo.collider != null;
         }
