@@ -60,6 +60,7 @@ public class BreakableObject : MonoBehaviour
 
     void SetDamage(float d)
     {
+        if (life <= 0) return;
         life -= d;
         if (life <= 0)
         {

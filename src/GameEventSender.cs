@@ -9,7 +9,7 @@ public class GameEventSender : SingletonMonoBehaviour<GameEventSender>
 
 	public void OnGameStateChange( GameState state )
 	{
-		gameStateEvent[(int)state]();
+		gameStateEvent[(int)state]?.Invoke();
 	}
 
 	public void SetEvent( GameState state , GameEvent gameEvent )

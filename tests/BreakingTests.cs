@@ -95,20 +95,29 @@ public class BreakingTests : GameTest
     }
 
     [Fact]
-    public void DamageDependsOnTheOtherTagAndTheContact()
+    public void DamageDependsOnTheOtherTagAndTheContactAndBreaksOnce()
     {
         var crate = Get<BreakableObject>("Stage0Crate1");
+        void Hit(string tag, bool stay, float speed)
+        {
+            var collision = new Collision();
+            typeof(Collision).GetProperty("relativeVelocity").SetValue(collision, new Vector3(speed, 0, 0));
+            typeof(Collision).GetProperty("gameObject").SetValue(collision, new GameObject { tag = tag });
+            Call(crate, stay ? "OnCollisionStay" : "OnCollisionEnter", collision);
+        }
         float life = 10;
         foreach (var (tag, stay, damage) in new[] { ("BreakingObject", false, 2f), ("BreakingTire", false, 0.2f), ("Untagged", false, 0.2f),
             ("NoBreakingObject", false, 0f), ("BreakingObject", true, 0.4f), ("BreakingTire", true, 0.4f), ("Untagged", true, 0f) })
         {
-            var collision = new Collision();
-            typeof(Collision).GetProperty("relativeVelocity").SetValue(collision, new Vector3(2, 0, 0));
-            typeof(Collision).GetProperty("gameObject").SetValue(collision, new GameObject { tag = tag });
-            Call(crate, stay ? "OnCollisionStay" : "OnCollisionEnter", collision);
+            Hit(tag, stay, 2);
             life -= damage;
             Assert.Equal(life, (float)Field(crate, "life"), 3);
         }
+        // Two hard hits in one physics step, before the crate is gone: one break.
+        Hit("BreakingObject", false, 10);
+        Hit("BreakingObject", false, 10);
+        Assert.Equal("16.67", Text("BreakPercentText"));
+        Assert.Equal(1, Active("SmokeEffectPrefab"));
     }
 
     [Fact]
