@@ -30,6 +30,7 @@ public class AdmobMgr : ManagerBase<AdmobMgr>
         string adUnitId = adBannerID = adID;
 
         // Create a smart banner at the bottom of the screen.
+        if (bannerView != null) bannerView.Destroy();
 		bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
         bannerView.AdLoaded += HandleAdLoaded;
         bannerView.AdFailedToLoad += HandleAdFailedToLoad;
@@ -49,6 +50,7 @@ public class AdmobMgr : ManagerBase<AdmobMgr>
 		string adUnitId = adInterstitialID= adID;
 
 		// Create an interstitial.
+		if (interstitial != null) interstitial.Destroy();
 		interstitial = new InterstitialAd(adUnitId);
 		interstitial.AdLoaded += HandleInterstitialLoaded;
 		interstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -105,6 +107,7 @@ public class AdmobMgr : ManagerBase<AdmobMgr>
 	public virtual void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
 		print("HandleFailedToReceiveAd event received with message: " + args.Message);
+		isRequestBanner = false;
 	}
 
 	public virtual void HandleAdOpened(object sender, System.EventArgs args)
@@ -137,6 +140,7 @@ public class AdmobMgr : ManagerBase<AdmobMgr>
 	public virtual void HandleInterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
 		print("HandleInterstitialFailedToLoad event received with message: " + args.Message);
+		isRequestInterstitial = false;
 	}
 	
 	public virtual void HandleInterstitialOpened(object sender, System.EventArgs args)

@@ -46,6 +46,12 @@ namespace GoogleMobileAds.Api
             AdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
+        public void Destroy()
+        {
+            Log("destroyed");
+            loaded = false;
+        }
+
         protected void OpenAndClose()
         {
             AdOpened?.Invoke(this, EventArgs.Empty);

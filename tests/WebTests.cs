@@ -18,7 +18,7 @@ public class WebTests : GameTest
     }
 
     [Fact]
-    public void TheInterstitialShowsWhenLoadedAndLoadsAgainAfterClosing()
+    public void TheInterstitialShowsWhenLoadedAndLoadsAgainAfterClosingOrAFailedLoad()
     {
         Do("frames 30");
         AdmobMgr admob = SingletonMonoBehaviour<AdmobMgr>.Instance;
@@ -26,6 +26,13 @@ public class WebTests : GameTest
         Assert.True(admob.ShowInterstitial());
         Assert.Matches("shown\n(.|\n)*closed\n(.|\n)*HandleInterstitialClosed(.|\n)*YOUR_ADMOB_INTERSTITIAL_UNIT_ID loaded", Output.ToString());
         Assert.True(admob.ShowInterstitial());
+
+        // A load that fails (no fill, no network) is asked for again as the next scene starts.
+        admob.HandleInterstitialFailedToLoad(null, new GoogleMobileAds.Api.AdFailedToLoadEventArgs { Message = "no fill" });
+        Output.GetStringBuilder().Clear();
+        SingletonMonoBehaviour<GameMgr>.Instance.RebootGame();
+        Do("frames 1");
+        Assert.Contains("YOUR_ADMOB_INTERSTITIAL_UNIT_ID loaded", Output.ToString());
     }
 
     [Fact]
