@@ -24,7 +24,7 @@ public static class Host
   click NAME             click a button (a disabled or hidden one sends nothing)
   key NAME down|up       press or release a key: A, D, LeftArrow, RightArrow, Space, Escape
   mouse DX DY            move the mouse by DX, DY for one frame
-  touch ID X Y PHASE     a finger at screen point X, Y: Began, Moved, Stationary or Ended
+  touch ID X Y PHASE     a finger at screen point X, Y: Began, Moved, Stationary, Ended or Canceled
   move NAME X Y          put an object at X, Y
   break NAME             break the joint on an object
   pause on|off           the phone pauses or resumes the app

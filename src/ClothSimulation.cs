@@ -73,7 +73,7 @@ public class ClothSimulation : MonoBehaviour
             // Each child runs a quarter period (PI/2 * i) behind the previous one, so neighbouring
             // parts swing out of step.
             float x = childsStartPositionX[i] + clothAmplitude * lose_time_velue * Mathf.Sin(Mathf.PI / 2 *i + clothFrequency * Time.fixedTime);
-            float rY = Mathf.Atan(clothAmplitude * lose_time_velue * Mathf.Cos(Mathf.PI / 2 *i + clothFrequency * Time.fixedTime));
+            float rY = Mathf.Atan(clothAmplitude * lose_time_velue * Mathf.Cos(Mathf.PI / 2 *i + clothFrequency * Time.fixedTime)) * Mathf.Rad2Deg;
             
             child.localPosition = new Vector3(x, y, z);
             child.localRotation = Quaternion.Euler(0, rY, 0);

@@ -47,6 +47,7 @@ public class GUIManager : SingletonMonoBehaviour<GUIManager>
 			GUIPanel panel = panelDic[ typeof(T) ];
 			panel.gameObject.SetActive(true);
 			panel.OnOpen();
+            OpenGUIPanelStack.Remove(panel);
             OpenGUIPanelStack.Add(panel);
 		}
 		else

@@ -172,6 +172,7 @@ public class GameMgr : SingletonMonoBehaviour<GameMgr>
         latestTakeTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         latestTakeTexture.Apply();
         byte[] bytes = latestTakeTexture.EncodeToPNG();
+        Destroy(latestTakeTexture);
         System.IO.File.WriteAllBytes(fileName, bytes);
 
         yield return new WaitForEndOfFrame();

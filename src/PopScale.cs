@@ -13,8 +13,8 @@ public class PopScale : MonoBehaviour {
         gameObject.transform.localScale = Vector3.one * (
             (
             Mathf.Cos(Time.timeSinceLevelLoad * speed) +
-            2
-            ) * (maxScale - minScale) + minScale
+            1
+            ) / 2 * (maxScale - minScale) + minScale
             );
 	}
 }

@@ -36,7 +36,6 @@ public class Rift : MonoBehaviour {
             if(checkMove())iTween.ValueTo(gameObject, iTween.Hash("from", 1, "To", 0, "time", MoveTime, "onupdate", "OnMoveUpdate", "onupdatetarget", this.gameObject));
 
             yield return new WaitForSeconds(MoveTime);
-            yield return new WaitForSeconds(Pos1StayTime);
         }
     }
 

@@ -52,7 +52,7 @@ public class SoundEffectMgr : ManagerBase<SoundEffectMgr>
     {
         bool isPlay = false;
 
-        SoundEffectClip playSound = soundDic[type];
+        SoundEffectClip playSound = soundDic.ContainsKey(type) ? soundDic[type] : null;
 
         if (playSound == null)
         {

@@ -12,8 +12,8 @@ public static class Twitter {
 	{
 		// A plain-text send intent, so any app that accepts text can receive it.
 		var javaClass = new AndroidJavaObject("android.content.Intent", "android.intent.action.SEND");
-		javaClass.Call<AndroidJavaObject>("putExtra", "android.intent.extra.TEXT", text);
-		javaClass.Call<AndroidJavaObject>("setType", "text/plain");
+		javaClass.Call<AndroidJavaObject>("putExtra", "android.intent.extra.TEXT", text).Dispose();
+		javaClass.Call<AndroidJavaObject>("setType", "text/plain").Dispose();
 		currentActivity.Call("startActivity", javaClass);
 		javaClass.Dispose();
 	}

@@ -140,6 +140,7 @@ public class VirtualPad : MonoBehaviour
             case TouchPhase.Began:
                 OnKeySlider(touch);
                 break;
+            case TouchPhase.Canceled:
             case TouchPhase.Ended:
                 SwipingFingerID = -1;
                 break;
@@ -176,6 +177,7 @@ public class VirtualPad : MonoBehaviour
     {
         CurrentSliderDelta = Mathf.Lerp(CurrentSliderDelta, 0.0f, 0.2f);
         onUpdatedSliderDelta();
+        SwipedCurrentFrame = false;
     }
 
     void onUpdatedSliderDelta()

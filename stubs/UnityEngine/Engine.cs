@@ -226,6 +226,7 @@ namespace UnityEngine
         static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            if (!(obj is Component || obj is GameObject)) { obj.destroyed = true; return; }
             if (obj is Component c && !(obj is Transform))
             {
                 // A component that another on its object requires stays, as in the engine.
@@ -339,7 +340,7 @@ namespace UnityEngine
 
     public enum KeyCode { A, D, LeftArrow, RightArrow, Escape, Space }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
@@ -374,11 +375,11 @@ namespace UnityEngine
             touchList.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
         }
 
-        // A finger that began or moved stays down, still; one that ended is lifted.
+        // A finger that began or moved stays down, still; one that ended or was cancelled is lifted.
         internal static void EndFrame()
         {
             mouse = Vector2.zero;
-            touchList.RemoveAll(t => t.phase == TouchPhase.Ended);
+            touchList.RemoveAll(t => t.phase >= TouchPhase.Ended);
             for (int i = 0; i < touchList.Count; i++)
                 touchList[i] = new Touch { fingerId = touchList[i].fingerId, position = touchList[i].position, phase = TouchPhase.Stationary };
         }
