@@ -14,7 +14,7 @@ public abstract class SettingFromWebMgrBase<T> : ManagerBase<T> where T : MonoBe
 
 	public static WebSettingLoadState state {private set; get;}
 
-	private NORVITRA norvitra;
+	private WWWClient wwwClient;
 	private static string resultStr;
 	private LoadCompCallBack	compCallBack;
 
@@ -30,8 +30,8 @@ public abstract class SettingFromWebMgrBase<T> : ManagerBase<T> where T : MonoBe
 
 		if(state == WebSettingLoadState.NotRequest)
 		{
-			norvitra = new NORVITRA(settingFileURL,this);
-			norvitra.Request(onLoadSuccess, onLoadFailed, onLoadTimeout);
+			wwwClient = new WWWClient(settingFileURL,this);
+			wwwClient.Request(onLoadSuccess, onLoadFailed, onLoadTimeout);
 			state = WebSettingLoadState.Loading;
 		}
 	}

@@ -92,11 +92,11 @@ public class WebTests : GameTest
         string[] results = { "", "", "" };
         MonoBehaviour host = SingletonMonoBehaviour<GameMgr>.Instance;
         string url = "http://127.0.0.1:" + Web.Port;
-        var post = new NORVITRA(url + "/echo", host);
+        var post = new WWWClient(url + "/echo", host);
         post.AddField("stage", "2");
         post.Request(www => results[0] += "ok:" + www.text, error => results[0] += "failed", () => results[0] += "timeout");
-        new NORVITRA(url + "/missing", host).Request(www => results[1] += "ok", error => results[1] += "failed:" + error, () => results[1] += "timeout");
-        new NORVITRA(url + "/hang", host) { TimeOut = 1 }.Request(www => results[2] += "ok", error => results[2] += "failed", () => results[2] += "timeout");
+        new WWWClient(url + "/missing", host).Request(www => results[1] += "ok", error => results[1] += "failed:" + error, () => results[1] += "timeout");
+        new WWWClient(url + "/hang", host) { TimeOut = 1 }.Request(www => results[2] += "ok", error => results[2] += "failed", () => results[2] += "timeout");
         for (int i = 0; i < 600 && System.Array.IndexOf(results, "") >= 0; i++) Do("frames 1");
         Assert.Equal(new[] { "ok:stage=2", "failed:404 Not Found", "timeout" }, results);
     }

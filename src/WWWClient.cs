@@ -8,7 +8,7 @@ using UnityEngine; //MonoBehaviour,WWWForm, WWW, Time
 /// Wraps one WWW request; a second Request before the first ends replaces the shared www field, so
 /// both coroutines then follow the newer one.
 /// </summary>
-public class NORVITRA {
+public class WWWClient {
 	//callback
 	public delegate void OnSuccess (WWW www);
 	public delegate void OnFailed (String error);
@@ -24,7 +24,7 @@ public class NORVITRA {
 	/// </summary>
 	public int TimeOut = -1; //なし
 	
-	public NORVITRA (String url, MonoBehaviour mono)
+	public WWWClient (String url, MonoBehaviour mono)
 	{
 		this.url = url;
 		this.monoBehaviour = mono;
