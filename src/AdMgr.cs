@@ -62,7 +62,7 @@ public class AdMgr : ManagerBase<AdMgr>
     {
         SingletonMonoBehaviour<GUIManager>.Instance.GetPanel<ResultPanel>().LockButtonLazyTime();
 
-        yield return new WaitForSeconds(1);
+        yield return new WaitForSeconds(ResultPanel.LazyOpenTime);
         SingletonMonoBehaviour<AdmobMgr>.Instance.ShowInterstitial();
     }
 

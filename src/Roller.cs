@@ -43,6 +43,6 @@ public class Roller : MonoBehaviour
     void Update()
     {
         // Converts rad/s to degrees, taking only the spin about the parent's right axis.
-        _transform.Rotate(Vector3.right, 180f / Mathf.PI * Vector3.Dot(factor * _tracksController.MotorAngularVelocity, _parent.right) * Time.deltaTime);
+        _transform.Rotate(Vector3.right, Mathf.Rad2Deg * Vector3.Dot(factor * _tracksController.MotorAngularVelocity, _parent.right) * Time.deltaTime);
     }
 }

@@ -93,7 +93,7 @@ public class TankController : MonoBehaviour
 
         // Dot(forward, up) is the sine of pitch, scaled by 180/PI. For example, 30 degrees nose-up
         // gives 28.6. The sign flips in reverse, so backing downhill counts as climbing.
-        float angleVelocity = 180f / Mathf.PI * Vector3.Dot(Body.transform.forward, Vector3.up) * curentSpeedDirection;
+        float angleVelocity = Mathf.Rad2Deg * Vector3.Dot(Body.transform.forward, Vector3.up) * curentSpeedDirection;
         // Ranges from 0.3 to 1.3; level ground gives 1.3. With a limit of 45 and 28.6 up the
         // slope, (45 - 28.6) / 45 + 0.3 ≈ 0.66.
         float factor = Mathf.Clamp01((maximumLiftAngle - angleVelocity) / (maximumLiftAngle)) + 0.3f;

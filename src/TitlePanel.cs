@@ -104,7 +104,7 @@ public class TitlePanel : GUIPanel
     void SetStageButtonEnable()
     {
         // iのスタート位置 -> ボタンが一つずれているため、1から始める
-        for (int stageNum = 4, i = 1; i < stageNum; i++)
+        for (int stageNum = StageMgr.StageMax, i = 1; i < stageNum; i++)
         {
             bool isClear = SingletonMonoBehaviour<SaveMgr>.Instance.LoadStageClear(i - 1);
             UIButton button = stageButtons[i];

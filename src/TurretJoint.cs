@@ -49,7 +49,7 @@ public class TurretJoint : MonoBehaviour
     {
         // Adds the hull's yaw for this frame in degrees, in the opposite sense. In gunner mode,
         // player input is then added on top, since getTurretPosition runs twice.
-        turretPosition = getTurretPosition(-180f / Mathf.PI * Controller.Body.angularVelocity.y / TurretParameters.TurretVelocity);
+        turretPosition = getTurretPosition(-Mathf.Rad2Deg * Controller.Body.angularVelocity.y / TurretParameters.TurretVelocity);
         if (_Controller.military == Military.gunner)
         {
             horizontal = _Controller.Horizontal;
