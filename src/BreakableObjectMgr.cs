@@ -46,7 +46,7 @@ public class BreakableObjectMgr : ManagerBase<BreakableObjectMgr>
 
 	public float calcDestoryPercent( )
 	{
-		return (float)breakObjectCnt / (float)breakableObjectNum * 100.0f;
+		return (float)breakObjectCnt / breakableObjectNum * 100.0f;
 	}
 
 	public void OnBreakedObject(BreakableObject obj)

@@ -168,7 +168,7 @@ public class GameMgr : SingletonMonoBehaviour<GameMgr>
         string fileName = Application.persistentDataPath + "/screenShot.png";
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
-        Texture2D latestTakeTexture = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false);
+        Texture2D latestTakeTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         latestTakeTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         latestTakeTexture.Apply();
         byte[] bytes = latestTakeTexture.EncodeToPNG();

@@ -10,7 +10,7 @@ public class TurretBullet : EffectBase
 
         rigidbody.velocity = Vector3.zero;
         rigidbody.angularVelocity = Vector3.zero;
-        rigidbody.AddRelativeForce(Vector3.left * force + Vector3.up*(float)Random.Range(-3, 3), ForceMode.VelocityChange);
+        rigidbody.AddRelativeForce(Vector3.left * force + Vector3.up*Random.Range(-3, 3), ForceMode.VelocityChange);
     }
 
     void OnCollisionEnter(Collision collision)
